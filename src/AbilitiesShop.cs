@@ -1,5 +1,7 @@
 using UnityEngine;
 using AnalyticsPack;
+using GameCore;
+using GameLogic;
 
 /// <summary>
 /// Keeps per-skin ability levels and purchases in PlayerPrefs. Only the selected skin's values are
@@ -47,7 +49,7 @@ public class AbilitiesShop : ShopPanel {
             }
             UpgradableCloudData[] upgradableCloudData = null;
             if (useCloudData) {
-                upgradableCloudData = GoogleSheetReader.ReadSheet<UpgradableCloudData>(GameManager.balanceSheetId, name);
+                upgradableCloudData = GoogleSheet.ReadSheet<UpgradableCloudData>(GameManager.balanceSheetId, name);
             }
             // Cloud rows are matched to abilities by child order. With fewer rows than abilities,
             // the extra abilities keep their inspector names and prices. Extra rows are ignored.

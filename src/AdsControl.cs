@@ -94,10 +94,11 @@ public class AdsControl : MonoBehaviour
         {
             CountWinLose += 1;
             // With K=2, the first death leaves 1 (1+1>2 is false) and the second reaches 2, which
-            // resets it. A level longer than secondsN resets it at any count.
+            // resets it and shows an interstitial. A level longer than secondsN does so at any count.
             if (Time.unscaledTime - startUnscaledTime > secondsN || CountWinLose + 1 > requiredKLoseCount)
             {
                 CountWinLose = 0;
+                AdvertisingPack.AdvTools.Interstitial.Show();
             }
         }
     }

@@ -1,6 +1,6 @@
 using AnalyticsPack;
-using OLujxA2639Jau6939IlLCsof6939;
 using UnityEngine;
+using GameLogic;
 
 public class AnalyticsParamsUpdater : MonoBehaviour
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using GameCore;
 using UnityEngine;
+using GameLogic;
 
 /// <summary>
 /// Unit root: it collects every Ability under it, tunes them from the sheet and passes its physics

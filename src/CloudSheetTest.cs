@@ -28,6 +28,7 @@ public class CloudSheetTest : MonoBehaviour
     private void Start()
     {
         charText.text = "Загрузка данных..\n";
+        GoogleSheet.Load(bookId);
 
     }
     private void OnEnable()
@@ -35,11 +36,13 @@ public class CloudSheetTest : MonoBehaviour
         loadingPanel.SetActive(true);
         // Added here and removed in OnDisable, so a disabled panel gets no load callbacks.
         PackControl.AddOnLoadListener(OnAdsLoad);
+        GoogleSheet.AddOnLoadListener(OnLoad);
     }
 
     private void OnDisable()
     {
         PackControl.RemoveOnLoadListener(OnAdsLoad);
+        GoogleSheet.RemoveOnLoadListener(OnLoad);
     }
 
     void OnAdsLoad(bool ok)

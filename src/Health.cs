@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameLogic;
 
 public class Health : StatAbility
 {

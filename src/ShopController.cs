@@ -63,6 +63,7 @@ public class ShopController : MonoBehaviour
         var tabsWithPaidAbility = GetComponentsInChildren<PaidTab>(true);
         foreach (var tab in tabsWithPaidAbility)
         {
+            tab.index = System.Array.FindIndex(tabs, t => t.button.GetComponentInChildren<PaidTab>(true) == tab);
             tab.Initialize();
         }
 

@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using AnalyticsPack;
+using GameCore;
+using GameLogic;
 
 /// <summary>
 /// Skin list, ownership and current selection, saved in PlayerPrefs under keys built from the
@@ -126,7 +129,7 @@ public class SkinsShop : ShopPanel {
         SkinCloudData[] cloudData = null;
         if (useCloudData) {
             if (GameManager.balanceSheetId != null) {
-                cloudData = GoogleSheetReader.ReadSheet<SkinCloudData>(GameManager.balanceSheetId, name);
+                cloudData = GoogleSheet.ReadSheet<SkinCloudData>(GameManager.balanceSheetId, name);
             }
             if (cloudData != null) {
                 // Cloud rows are used only if there is exactly one per customize object. Otherwise

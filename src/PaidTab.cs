@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using UnityEditor;
 #endif
 
-public class Tab : MonoBehaviour
+public class PaidTab : MonoBehaviour
 {
     [Header("Покупается ли таба")]
     public bool paid = false;
@@ -38,6 +38,7 @@ public class Tab : MonoBehaviour
         {
             FindAbility();
             LoadPlayerPrefs();
+            if (SkinsShop.Instance != null) SkinsShop.Instance.ChangeSkinEvent += SkinChecking;
         }
         else
         {

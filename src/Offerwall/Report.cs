@@ -1,0 +1,9 @@
+namespace Offerwall
+{
+    /// <summary>
+    /// The result of IReportGenerator.GenerateReport.
+    /// </summary>
+    public class Report
+    {
+    }
+}
