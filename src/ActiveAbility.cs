@@ -11,12 +11,14 @@ public class ActiveAbility : Ability
 	public ButtonCoolDown buttonCoolDown;
 
 	/// <summary>
-	/// Nothing has activated it yet, so it starts off. The base is not called: its UpdateState would
-	/// hide the GameObject, and SuperAttackAbility activates itself from its own Update.
+	/// Nothing has activated it yet, so it starts off with its button hidden. The base is not called:
+	/// its UpdateState would hide the GameObject, and SuperAttackAbility activates itself from its own
+	/// Update.
 	/// </summary>
 	public override void AbilityAwake()
 	{
 		active = activators.Count > 0 && deactivators.Count == 0;
+		if (button != null) button.gameObject.SetActive(active);
 	}
 
 	protected override void UpdateState()
