@@ -10,16 +10,6 @@ using Xunit;
 
 public class ShopTests : SceneTest
 {
-    public class Rec : MonoBehaviour, IAnalytics
-    {
-        public List<Ev> evs = new List<Ev>();
-        public bool IsInited() => true;
-        public void Init() { }
-        public void InvokeEvent(string n, string k, string v) { }
-        public void InvokeEvents(Ev e) => evs.Add(e);
-        public Offerwall.SDKInfo GetInfo() => null;
-    }
-
     public class Panel : ShopPanel
     {
         public List<string> log = new List<string>();
@@ -84,7 +74,7 @@ public class ShopTests : SceneTest
     {
         PlayerPrefs.SetInt("money", 300);
         Scene s = Scene.Build();
-        Rec rec = s.analytics.gameObject.AddComponent<Rec>();
+        var rec = s.analytics.gameObject.AddComponent<CloudTests.Rec>();
         Host.Frame();
         Health h = s.player.GetAbility<Health>();
         Assert.Same(h, s.healthRow.ability);
@@ -103,7 +93,7 @@ public class ShopTests : SceneTest
         Assert.Equal(new[] { Color.white, Color.gray, Color.gray }, segments.Select(i => i.color));
         s.abilitiesShop.upgradableAbilities[0].Upgrade();
         Assert.Equal(50, s.gameManager.money);
-        Assert.Equal(new object[] { 1, 1, 0.1f, 2, 1, 0.2f }, rec.evs.Where(e => e.name == "buy_upgrade").SelectMany(e => e.parameters.Values));
+        Assert.Equal(new object[] { 1, 1, 0.1f, 2, 1, 0.2f }, rec.got.Where(e => e.name == "buy_upgrade").SelectMany(e => e.parameters.Values));
     }
 
     [Fact]
@@ -178,7 +168,7 @@ public class ShopTests : SceneTest
     {
         PlayerPrefs.SetInt("money", 150);
         Scene s = Scene.Build();
-        Rec rec = s.analytics.gameObject.AddComponent<Rec>();
+        var rec = s.analytics.gameObject.AddComponent<CloudTests.Rec>();
         ShopItem other = Scene.Make<ShopItem>("AgeCard", s.shop.tabs[3].panel.transform);
         other.skinImage = Scene.Make<RawImage>("Image", other.transform);
         other.camera = Scene.Make<Camera>("Camera", other.transform);
@@ -201,7 +191,7 @@ public class ShopTests : SceneTest
         Assert.Equal("Arctic", Worn(s.player));
         Assert.Equal("Arctic", Worn(other.mannequin));
         Assert.Equal(new[] { 1, 1 }, new[] { PlayerPrefs.GetInt(Key + "selected"), PlayerPrefs.GetInt(Key + "1_bought") });
-        Ev buy = Assert.Single(rec.evs, e => e.name == "buy_item");
+        Ev buy = Assert.Single(rec.got, e => e.name == "buy_item");
         Assert.Equal(new object[] { 1, 2 }, buy.parameters.Values);
         Assert.Contains(1, changes);
         Assert.Equal(new[] { "SELECT", "SELECTED", "SELECT" }, cards.Select(c => c.stateText.text));
@@ -263,7 +253,7 @@ public class ShopTests : SceneTest
     {
         PlayerPrefs.SetInt("money", 30);
         Scene s = Scene.Build();
-        Rec rec = s.analytics.gameObject.AddComponent<Rec>();
+        var rec = s.analytics.gameObject.AddComponent<CloudTests.Rec>();
         Host.Frame();
         s.shop.gameObject.SetActive(true);
         s.shop.SelectTab(1);
@@ -277,7 +267,7 @@ public class ShopTests : SceneTest
         Assert.False(s.skinsShop.skins[1].bought);
         Assert.Equal("Fox", Worn(s.player));
         Assert.True(s.buyTabScreen.gameObject.activeSelf);
-        Assert.DoesNotContain(rec.evs, e => e.name.StartsWith("buy"));
+        Assert.DoesNotContain(rec.got, e => e.name.StartsWith("buy"));
         Assert.Equal(-1, PlayerPrefs.GetInt("Ability_Health_skin0_level", -1));
         Assert.Equal(-1, PlayerPrefs.GetInt("paidTabBough_WallMoveAbility_skin0", -1));
     }
