@@ -8,8 +8,6 @@ namespace UnityEngine
         [System.NonSerialized]
         public List<string> calls = new List<string>();
 
-        Dictionary<string, bool> bools = new Dictionary<string, bool>();
-
         public void SetTrigger(string name)
         {
             calls.Add("SetTrigger " + name);
@@ -17,13 +15,7 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value)
         {
-            bools[name] = value;
             calls.Add("SetBool " + name + "=" + (value ? "true" : "false"));
-        }
-
-        public bool GetBool(string name)
-        {
-            return bools.TryGetValue(name, out bool value) && value;
         }
     }
 }
