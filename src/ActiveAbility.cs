@@ -3,30 +3,20 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Acts when its button is pressed. It needs at least one activator and no deactivator, and its
-/// GameObject and button are shown only while it is active.
+/// button is shown only while it is active. Its GameObject is hidden only by a deactivator, so one
+/// that lacks just an activator still runs its Update, where SuperAttackAbility activates itself.
 /// </summary>
 public class ActiveAbility : Ability
 {
 	public Image button;
 	public ButtonCoolDown buttonCoolDown;
 
-	/// <summary>
-	/// Nothing has activated it yet, so it starts off with its button hidden. The base is not called:
-	/// its UpdateState would hide the GameObject, and SuperAttackAbility activates itself from its own
-	/// Update.
-	/// </summary>
-	public override void AbilityAwake()
-	{
-		active = activators.Count > 0 && deactivators.Count == 0;
-		if (button != null) button.gameObject.SetActive(active);
-	}
-
 	protected override void UpdateState()
 	{
 		base.UpdateState();
+		gameObject.SetActive(active);
 		active = active && activators.Count > 0;
 
-		gameObject.SetActive(active);
 		if (button != null) button.gameObject.SetActive(active);
 	}
 

@@ -283,6 +283,10 @@ public class AbilityTests : SceneTest
         Host.Frame();
         sa.Press();
         Assert.Equal(25, s.enemy.GetAbility<Health>().Value);
+        attack.RemoveDeactivator(this);
+        Host.Frame();
+        sa.Press();
+        Assert.Equal(0, s.enemy.GetAbility<Health>().Value);
     }
 
     [Fact]
