@@ -31,6 +31,7 @@ public class AbilitiesShop : ShopPanel {
         SkinsShop skinsShop = SkinsShop.Instance;
         if (skinsShop == null) {
             Debug.LogError("Магазин скинов не инициализировался!", this);
+            return;
         } 
         selectedSkin = skinsShop.selectedSkin;
         skin = skinsShop.skins[selectedSkin];
@@ -128,7 +129,7 @@ public class AbilitiesShop : ShopPanel {
     
     /// <summary>
     /// A missing key reads as 0, meaning level 0 and not bought. An unbought ability gets this shop
-    /// as a deactivator.
+    /// as a deactivator, and a bought one loses it.
     /// </summary>
     private void LoadPlayerPrefs() {
         int extra = baseUpgrade ? skin.minValue : 0;
@@ -146,6 +147,8 @@ public class AbilitiesShop : ShopPanel {
                 buyable.bought = PlayerPrefs.GetInt(AbilityName(buyable, selectedSkin) + "_bought") != 0;
                 if (!buyable.bought) {
                     buyable.ability.AddDeactivator(this);
+                } else {
+                    buyable.ability.RemoveDeactivator(this);
                 }
             } catch (System.Exception e) {
                 Debug.LogError(e);

@@ -107,6 +107,13 @@ public class Ability : MonoBehaviour
 	{
 	}
 
+	void OnDestroy()
+	{
+		// AnalyticsParamsUpdater adds these handlers to static events, so they go with the ability.
+		AnalyticsPack.EventsAnimal.UpdateAllParams -= UpdateAnalyticsParams;
+		AnalyticsPack.EventsAngryAnimals.UpdateAllParams -= UpdateAnalyticsParams;
+	}
+
 	public virtual void UpdateAnalyticsParams(AnalyticsPack.EventsAnimal events)
 	{
 	}

@@ -157,10 +157,11 @@ public class SkinsShop : ShopPanel {
     }
     
     /// <summary>
+    /// Steps from the skin previewed on the template, or from the selection when there is no preview.
     /// Wraps around. With 5 skins, step +1 from 4 gives 0, and step -1 from 0 gives 4.
     /// </summary>
     public void ChangeSkin(int step) {
-        int index = selectedSkin + step;
+        int index = (templateCustomizeAbility != null ? templateSkin.index : selectedSkin) + step;
         if (index < 0) {
             index = skins.Length - 1;
         } else if (index >= skins.Length) {

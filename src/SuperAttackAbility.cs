@@ -52,7 +52,7 @@ public class SuperAttackAbility : ActiveAbility
 
             foreach (GameObject obj in triggerCollider.collidedObjects)
             {
-				if (obj == null) return;
+				if (obj == null) continue;
 
                 Animal enemy = obj.GetComponent<Animal>();
 

@@ -80,6 +80,7 @@ public class UIController : MonoBehaviour
         // The shared progressBar is driven by one coroutine at a time. Stopping the old one keeps
         // it from hiding the bar mid-run.
         if (progressBarCoroutine != null) StopCoroutine(progressBarCoroutine);
+        progressBarIcon.sprite = sprite;
         
         if (targetValue > 1)
         {
@@ -95,6 +96,7 @@ public class UIController : MonoBehaviour
         if (progressBarCoroutine != null) StopCoroutine(progressBarCoroutine);
         progressBarIcon.sprite = sprite;
         progressBar.FillRaw(value);
+        progressBar.fillAmount = value;
     }
 
     public void ShowProgressBar(Sprite sprite = null, float startValue = 0, float targetValue = 1, float duration = 1, bool ignoreTimeScale = true)

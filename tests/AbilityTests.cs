@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using AnalyticsPack;
 using GameLogic;
 using UnityEngine;
@@ -250,6 +251,10 @@ public class AbilityTests : SceneTest
         Scene.Make<AgressiveAbility>("Agressive", fox.transform);
         dh.baseLevel = fh.baseLevel = 50;
         root.SetActive(true);
+        BoxCollider gone = new GameObject("Gone").AddComponent<BoxCollider>();
+        Host.Trigger(s.playerTrigger, gone, true);
+        UnityEngine.Object.Destroy(gone.gameObject);
+        Host.Frame();
         Host.Trigger(s.playerTrigger, deer.GetComponent<Collider>(), true);
         Host.Trigger(s.playerTrigger, fox.GetComponent<Collider>(), true);
         var e = s.player.GetAbility<Endurance>();
@@ -357,7 +362,13 @@ public class AbilityTests : SceneTest
         sat.level = 3;
         sat.Value = 2.5f;
         s.analytics.events.animal.Action(EventsAnimal.KillReason.Superattack);
-        var p = rec.got[0].parameters;
-        Assert.Equal(new object[] { 0.4f, 0.5f, 0.3f, 0.25f }, new[] { p["health"], p["health_current"], p["hunger"], p["hungry_current"] });
+        UnityEngine.Object.Destroy(s.player.gameObject);
+        Host.Frame();
+        h.level = 9;
+        s.analytics.events.animal.Action(EventsAnimal.KillReason.Superattack);
+        foreach (var p in rec.got.Select(e => e.parameters))
+        {
+            Assert.Equal(new object[] { 0.4f, 0.5f, 0.3f, 0.25f }, new[] { p["health"], p["health_current"], p["hunger"], p["hungry_current"] });
+        }
     }
 }

@@ -118,12 +118,13 @@ public class GameTests : SceneTest
     {
         Scene s = Scene.Build();
         StatBar bar = s.ui.progressBar;
-        s.ui.ShowProgress(null, 2, 0.5f);
+        Sprite icon = new Sprite();
+        s.ui.ShowProgress(icon, 2, 0.5f);
+        Assert.Same(icon, s.ui.progressBarIcon.sprite);
         Assert.True(bar.gameObject.activeSelf);
         Assert.Equal(1, bar.fillAmount);
         Host.Frames(30);
         Assert.False(bar.gameObject.activeSelf);
-        Sprite icon = new Sprite();
         s.ui.ShowProgress(null, 1, 0.5f);
         s.ui.ShowProgressBar(icon, 0.2f, 1, 2);
         Assert.Same(icon, s.ui.progressBarIcon.sprite);
@@ -137,11 +138,9 @@ public class GameTests : SceneTest
         s.ui.ShowProgressBar(null, 0, 1, 1);
         Host.Frames(10);
         s.ui.ResetProgressBar(icon, 0.3f);
-        float fill = bar.fillAmount;
-        Assert.Equal(60, bar.bar.rectTransform.sizeDelta.x, 3);
         Host.Frames(150);
         Assert.True(bar.gameObject.activeSelf);
-        Assert.Equal(fill, bar.fillAmount);
+        Assert.Equal(60, bar.bar.rectTransform.sizeDelta.x, 3);
     }
 
     [Fact]
