@@ -157,8 +157,8 @@ public class SkinsShop : ShopPanel {
     }
     
     /// <summary>
-    /// Steps from the skin previewed on the template, or from the selection when there is no preview.
-    /// Wraps around. With 5 skins, step +1 from 4 gives 0, and step -1 from 0 gives 4.
+    /// Steps from the skin previewed on the template, or from the selection when there is no
+    /// preview. Wraps around. With 5 skins, step +1 from 4 gives 0, and step -1 from 0 gives 4.
     /// </summary>
     public void ChangeSkin(int step) {
         int index = (templateCustomizeAbility != null ? templateSkin.index : selectedSkin) + step;
