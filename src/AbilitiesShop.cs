@@ -90,8 +90,8 @@ public class AbilitiesShop : ShopPanel {
                     if (upgradable.ability == null) {
                         upgradable.Awake();
                     }
-                    int lvl_ = PlayerPrefs.GetInt(AbilityName(upgradable, selectedSkin) + "_level");
-                    upgradable.ability.level = lvl_ + extra;
+                    int savedLevel = PlayerPrefs.GetInt(AbilityName(upgradable, selectedSkin) + "_level");
+                    upgradable.ability.level = savedLevel + extra;
                     upgradable.ability.UpdateLevel();
 
                     StatAbility ability = upgradable.ability as StatAbility;
@@ -135,8 +135,8 @@ public class AbilitiesShop : ShopPanel {
         int extra = baseUpgrade ? skin.minValue : 0;
         foreach (UpgradableAbility upgradable in upgradableAbilities) {
             try {
-                int lvl_ = PlayerPrefs.GetInt(AbilityName(upgradable, selectedSkin) + "_level");
-                upgradable.ability.level = lvl_ + extra;
+                int savedLevel = PlayerPrefs.GetInt(AbilityName(upgradable, selectedSkin) + "_level");
+                upgradable.ability.level = savedLevel + extra;
                 upgradable.ability.UpdateLevel();
             } catch (System.Exception e) {
                 Debug.LogError(e);

@@ -126,11 +126,11 @@ public class Animal : MonoBehaviour
         {
             try
             {
-                T abc = (T)ability;
-                if (abc != null)
+                T typedAbility = (T)ability;
+                if (typedAbility != null)
                 {
-                    abilitiesDictionary.Add(typeof(T), abc);
-                    return abc;
+                    abilitiesDictionary.Add(typeof(T), typedAbility);
+                    return typedAbility;
                 }
             }
             catch (Exception)
@@ -182,10 +182,10 @@ public class Animal : MonoBehaviour
         {
             try
             {
-                T abc = (T)ability;
-                if (abc != null)
+                T typedAbility = (T)ability;
+                if (typedAbility != null)
                 {
-                    retAbilities.Add(abc);
+                    retAbilities.Add(typedAbility);
                 }
             }
             catch (Exception)

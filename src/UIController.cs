@@ -37,10 +37,10 @@ public class UIController : MonoBehaviour
     /// </summary>
     public void SetMoney(int money)
     {
-        var f = money.ToString();
+        var moneyText = money.ToString();
         foreach (var t in moneyCounters)
         {
-            t.text = f;
+            t.text = moneyText;
         }
     }
 
