@@ -74,7 +74,6 @@ public class AdsControl : MonoBehaviour
 
         if (everyNLose)
         {
-            Health playerHealth = Player.Instance.GetAbility<Health>();
             // The death and damage handlers are hooked only when everyNLose is on.
             playerHealth.Death += OnPlayerDeath;
             playerHealth.Damaged += OnPlayerDamaged;

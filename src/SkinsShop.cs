@@ -390,9 +390,7 @@ public class SkinsShop : ShopPanel {
     /// </summary>
     private void FindCustomize() {
         foreach (Ability ab in Player.Instance.abilities) {
-            string st = ab.GetType().FullName;
-
-            if (String.Equals(st, customizeName))
+            if (String.Equals(ab.GetType().FullName, customizeName))
             {
                 customize = ab as CustomizeAbillity;
                 break;

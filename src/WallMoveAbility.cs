@@ -89,10 +89,9 @@ public class WallMoveAbility : MoveAbility
 
         animal.transform.Rotate(Vector3.up * moveDirection.x * rotateSpeed * refreshTime);
 
-        var v = animal.transform.up;
         // Subtracting the unit up vector presses the animal into the surface at one unit per
         // second, which keeps contact.
-        totalVelocity -= v;
+        totalVelocity -= animal.transform.up;
 
         animal.rb.velocity = totalVelocity;
     }
