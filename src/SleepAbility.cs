@@ -81,7 +81,7 @@ public class SleepAbility : ActiveAbility
         // instead.
         Time.timeScale = 0;
 
-        UIController.Instance.ShowProgressBar(sleepSprite, 0, 1, 5);
+        UIController.Instance.ShowProgressBar(sleepSprite, 0, 1, sleepTime);
 
         float startTime = Time.realtimeSinceStartup;
 
@@ -92,7 +92,7 @@ public class SleepAbility : ActiveAbility
         }
 
         Time.timeScale = 1;
-        UIController.Instance.FadeTo(new Color(0, 0, 0, 0), 1);
+        UIController.Instance.FadeTo(Color.clear, 1);
         foreach (Ability disabledAbility in disabledAbilities)
         {
             disabledAbility.RemoveDeactivator(this);
